@@ -52,8 +52,8 @@ namespace BMP2JPG
                 foreach (string srcfile in Directory.GetFiles(src, "*.bmp"))
                 {
                     // GetFiles returns full paths, and only the file name survives
-                    // GetFileNameWithoutExtension, so "C:\in\a.bmp" becomes dest + "\a.jpg".
-                    ConvertFile(srcfile, dest + "\\" + Path.GetFileNameWithoutExtension(src + "\\" + srcfile).ToString() + ".jpg");
+                    // GetFileNameWithoutExtension, so "C:\in\a.bmp" becomes dest + separator + "a.jpg".
+                    ConvertFile(srcfile, dest + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(src + "\\" + srcfile).ToString() + ".jpg");
                 }
             }
             else
@@ -101,7 +101,9 @@ namespace BMP2JPG
                     // open for as long as the Image lives.
                     using (Image picture = Image.FromFile(source))
                     {
-                        picture.Save(destination, ImageFormat.Jpeg);
+                        EncoderParameters parameters = new EncoderParameters(1);
+                        parameters.Param[0] = new EncoderParameter(Encoder.Quality, 100L);
+                        picture.Save(destination, Array.Find(ImageCodecInfo.GetImageEncoders(), codec => codec.FormatID == ImageFormat.Jpeg.Guid), parameters);
                     }
                     Console.WriteLine("Successfully converted {0} to {1}", source, destination);
                 }
