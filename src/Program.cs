@@ -24,7 +24,7 @@ namespace BMP2JPG
             {
                 // The comparison ignores case; any other third argument is ignored and prompting
                 // stays on.
-                if (args[2].ToLower() == "overwrite")
+                if (args[2].ToLowerInvariant() == "overwrite")
                 {
                     overwriteall = true;
                 }
@@ -76,7 +76,7 @@ namespace BMP2JPG
             if (File.Exists(destination) && overwriteall == false)
             {
                 Console.WriteLine("The Destination File already exists! Overwrite? [Y]es, [N]o, [A]ll");
-                overwrite = Console.ReadLine().ToString().ToLower();
+                overwrite = Console.ReadLine()?.ToString().ToLower();
                 if (overwrite == "a")
                 {
                     // The flag is static, so the remaining files of a folder run are overwritten
@@ -85,8 +85,8 @@ namespace BMP2JPG
                 } else if (overwrite != "y" && overwrite != "n")
                 {
                     Console.WriteLine("Invalid input! Possible Answers: y, n or a!");
-                    // An unrecognised answer skips only this file; a folder run continues with the
-                    // next one.
+                    // An unrecognised answer, or none at the end of input, skips only this file; a
+                    // folder run continues with the next one.
                     return;
                 }
             }
