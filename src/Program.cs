@@ -15,7 +15,7 @@ namespace BMP2JPG
 
             // Returns only when at least two arguments exist, so reading args[0] and args[1] below
             // cannot go out of range.
-            CkeckArguments(args);
+            CheckArguments(args);
 
             string src = args[0];
             string dest = args[1];
@@ -114,7 +114,7 @@ namespace BMP2JPG
             }
         }
 
-        public static void CkeckArguments(string[] args)
+        public static void CheckArguments(string[] args)
         {
             if (args.Length < 2)
             {
