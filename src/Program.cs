@@ -53,7 +53,7 @@ namespace BMP2JPG
                 {
                     // GetFiles returns full paths, and only the file name survives
                     // GetFileNameWithoutExtension, so "C:\in\a.bmp" becomes dest + separator + "a.jpg".
-                    ConvertFile(srcfile, dest + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(src + "\\" + srcfile).ToString() + ".jpg");
+                    ConvertFile(srcfile, dest + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(srcfile) + ".jpg");
                 }
             }
             else
@@ -76,7 +76,7 @@ namespace BMP2JPG
             if (File.Exists(destination) && overwriteall == false)
             {
                 Console.WriteLine("The Destination File already exists! Overwrite? [Y]es, [N]o, [A]ll");
-                overwrite = Console.ReadLine()?.ToString().ToLower();
+                overwrite = Console.ReadLine()?.ToLower();
                 if (overwrite == "a")
                 {
                     // The flag is static, so the remaining files of a folder run are overwritten
